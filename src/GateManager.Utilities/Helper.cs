@@ -89,7 +89,7 @@ namespace Utilities
             // Parse out name by removing anything after the comma
             string name = args.Name.Substring(0, args.Name.IndexOf(",", StringComparison.Ordinal));
 
-            return Assembly.LoadFrom(string.Format(CultureInfo.InvariantCulture, "{0}\\{1}.dll", _gateManagerDirectory, name));
+            return Assembly.LoadFrom(string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}.dll", _gateManagerDirectory, Path.DirectorySeparatorChar, name));
         }
     }
 }
