@@ -4,9 +4,9 @@ namespace Utilities
     {
         static void Main(string[] args)
         {
-            Utilities.UtilitiesHelper.RegisterUnhandledExceptionHandler();
-            Utilities.UtilitiesHelper.RegisterAssemblyResolver();
-            Utilities.UtilitiesHelper.EAPFeaturesUserSuppressed = true;
+            UtilitiesHelper.RegisterUnhandledExceptionHandler();
+            UtilitiesHelper.RegisterAssemblyResolver();
+            UtilitiesHelper.EAPFeaturesUserSuppressed = true;
         }
 
     }
